@@ -37,7 +37,7 @@ namespace galrovo
 		static string date = "23.11.2004";
 		public static bool bClose = false;
 
-		public static string imgPath = Application.StartupPath + "\\ui\\default\\";
+		public static string imgPath = Path.Combine(Path.Combine(Application.StartupPath,"ui"),"default") + Path.DirectorySeparatorChar;
 		public static RegistryKey rgTsfs = null;
 		public static RegistryKey rgTsfsFF = null;
 
@@ -163,6 +163,82 @@ namespace galrovo
 		Image imgClose;
 		Image imgClose_over;
 		Image imgClose_down;
+
+		public FormMain()
+		{
+			InitializeComponent();
+
+			advMenu = new Utility.AdvMenu.AdvMenu();
+			getRegestry();
+			ContexMenuStrings = createContexMenuStrings(contextMenu1);
+			createImagelist();
+
+			// images
+			imgTitleBars = Image.FromFile(imgPath + "title_bars.png");
+			imgTitleArea = Image.FromFile(imgPath + "title_area.png");
+			imgOptStat = Image.FromFile(imgPath + "but_stat.png");
+			imgOptStat_over = Image.FromFile(imgPath + "but_stat_over.png");
+			imgOptStat_down = Image.FromFile(imgPath + "but_stat_down.png");
+			imgOptBut = Image.FromFile(imgPath + "but_options.png");
+			imgOptBut_over = Image.FromFile(imgPath + "but_options_over.png");
+			imgOptBut_down = Image.FromFile(imgPath + "but_options_down.png");
+			imgClose = Image.FromFile(imgPath + "but_close.png");
+			imgClose_over = Image.FromFile(imgPath + "but_close_over.png");
+			imgClose_down = Image.FromFile(imgPath + "but_close_down.png");
+			icoImg = Image.FromFile(imgPath + "icon.png");
+			imgB = Image.FromFile(imgPath + "graph_bkg.png");
+			imgReflect = Image.FromFile(imgPath + "reflect.png");
+
+			// brush
+			brush = new SolidBrush(Color.FromArgb(100,180,255));
+			brush1 = new SolidBrush(Color.FromArgb(255,160,80));
+			brushUp = new SolidBrush(Color.FromArgb(100,180,255));
+			brushDn = new SolidBrush(Color.FromArgb(255,160,80));
+			brushR = new SolidBrush(Color.FromArgb(255,80,80));
+			brushDnUp = new TextureBrush(Image.FromFile(imgPath + "bar.png"));
+			brushDnUp_bot = new TextureBrush(Image.FromFile(imgPath + "bar_bot.png"));
+			brushIconDnUp = new TextureBrush(Image.FromFile(imgPath + "bar_icon.png"));
+
+			// font
+			font = new Font("Tahoma",7);
+
+			ar = new ArrayList();
+			ar1 = new ArrayList();
+
+			// network
+			monitor = new Echevil.NetworkMonitor();
+			adapters = monitor.Adapters;
+			adapter = adapters[0];
+			monitor.StartMonitoring(adapter);
+
+			opt = new options();
+			stat = new statistic();
+
+			SizeX = this.Width;
+			SizeY = this.Height;
+
+			// The sibling widget "ff05" saves its position under its own key. It is not measured,
+			// so it is taken to be as large as this widget.
+			prcFF = Process.GetProcessesByName("ff05");
+			ffSizeX = SizeX;
+			ffSizeY = SizeY;
+			if(prcFF.Length>0)
+			{
+				try
+				{
+					ffLoc = new Point(Convert.ToInt32(rgTsfsFF.GetValue("locX").ToString()),Convert.ToInt32(rgTsfsFF.GetValue("locY").ToString()));
+				}
+				catch
+				{
+				}
+			}
+
+			chkTitleDsp(true);
+			drawReg(bMore);
+			o = 1;
+			TimerCounter.Start();
+			traceStartup();
+		}
 
 		/// <summary>
 		/// Records the menu's texts in menu order. An item with more than one child is stored as a
@@ -326,14 +402,13 @@ namespace galrovo
 				Int64 dif = System.DateTime.Now.Ticks - ai;
 				
 
-				// The elapsed ticks are read as a DateTime counted from year 1, so Day is the
-				// elapsed whole days plus one. Example: 3 days elapsed gives Day 4 and "4 days
-				// remaining".
-				System.DateTime dt = new DateTime(dif);
-				Console.WriteLine("day: " + dt.Day);
+				// The day is the elapsed whole days plus one. Example: 3 days elapsed gives day 4
+				// and "4 days remaining".
+				int day = new TimeSpan(dif).Days + 1;
+				Console.WriteLine("day: " + day);
 				// From Day 9 on (8 or more days elapsed), the widget fades out and only the serial
 				// dialog is shown.
-				if(dt.Day > 8)
+				if(day > 8)
 				{
 					expired = true;
 
@@ -343,7 +418,7 @@ namespace galrovo
 				}
 				else
 				{
-					expires = System.Convert.ToString(8-dt.Day) + " days remaining";
+					expires = System.Convert.ToString(8-day) + " days remaining";
 				}
 
 			}
@@ -1118,6 +1193,12 @@ namespace galrovo
 			}
 		}
 
+		private void FormMain_MouseDown(object sender, System.Windows.Forms.MouseEventArgs e)
+		{
+			// FormMain_MouseMove keeps the point where the widget was grabbed under the cursor.
+			mouse_offset = new Point(-e.X,-e.Y);
+		}
+
 		private void FormMain_MouseUp(object sender, System.Windows.Forms.MouseEventArgs e)
 		{
 		}
@@ -1190,6 +1271,8 @@ namespace galrovo
 					p.AddArc(-1,-1,26,26,-90,-180);
 					p.AddArc(190,-1,27,26,90,-180);
 				}
+				// libgdiplus leaves an open figure out of a region, so the strip is closed here.
+				p.CloseFigure();
 
 				this.Region = new Region(p);
 			}
