@@ -134,6 +134,7 @@ namespace galrovo
 			this.ForeColor = System.Drawing.Color.White;
 			this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedToolWindow;
 			this.Name = "options";
+			this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
 			this.ShowInTaskbar = false;
 			this.Text = "options";
 			this.TopMost = true;

@@ -79,6 +79,7 @@ namespace galrovo
 			this.ForeColor = System.Drawing.Color.White;
 			this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedToolWindow;
 			this.Name = "serial";
+			this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
 			this.Text = "enter serial";
 			this.TopMost = true;
 			this.Closed += new System.EventHandler(this.serial_Closed);

@@ -71,6 +71,7 @@ namespace galrovo
 			this.ForeColor = System.Drawing.Color.White;
 			this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedToolWindow;
 			this.Name = "statistic";
+			this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
 			this.ShowInTaskbar = false;
 			this.Text = "statistic";
 			this.TopMost = true;
