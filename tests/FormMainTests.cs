@@ -7,13 +7,39 @@ using galrovo;
 using Xunit;
 
 // One class, so the tests that share FormMain's statics and the registry run one at a time.
-// The registry key comes from stubs/install.sh, which the test command runs first.
-public class FormMainTests
+// The registry key comes from stubs/install.sh, which the test command runs first; each test puts
+// back the values it changes, so the user's own trial and position stay as they were.
+public class FormMainTests : IDisposable
 {
+	static readonly string[] names = { "nm_ts_fs", "locX", "locY" };
+	RegistryKey key = Registry.CurrentUser.OpenSubKey(@"Software\io\nm05", true);
+	object[] saved = new object[names.Length];
+
 	static FormMainTests()
 	{
 		// The widget's art lies beside the test assembly, not beside the test host.
 		FormMain.imgPath = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ui/default/");
+	}
+
+	public FormMainTests()
+	{
+		for(int i=0;i<names.Length;i++)
+		{
+			saved[i] = key.GetValue(names[i]);
+		}
+	}
+
+	public void Dispose()
+	{
+		for(int i=0;i<names.Length;i++)
+		{
+			key.DeleteValue(names[i], false);
+			if(saved[i] != null)
+			{
+				key.SetValue(names[i], saved[i]);
+			}
+		}
+		key.Flush();
 	}
 
 	static object Get(object o, string name)
@@ -34,9 +60,8 @@ public class FormMainTests
 	/// <summary>
 	/// Starts the widget as if its build first ran the given number of days ago (-1: never).
 	/// </summary>
-	static FormMain Start(int daysAgo, string build = "0009")
+	FormMain Start(int daysAgo, string build = "0009")
 	{
-		RegistryKey key = Registry.CurrentUser.OpenSubKey(@"Software\io\nm05", true);
 		key.DeleteValue("nm_ts_fs", false);
 		if(daysAgo >= 0)
 		{
