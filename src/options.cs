@@ -19,7 +19,6 @@ namespace galrovo
 		private System.Windows.Forms.Label lblMsg;
 		private System.Windows.Forms.CheckBox chkReflections;
 		private System.Windows.Forms.Timer timer1;
-		private System.ComponentModel.IContainer components;
 
 		/// <summary>
 		/// Target opacity. The timer moves Opacity toward it by 0.1 a tick, as FormMain does.
@@ -44,7 +43,6 @@ namespace galrovo
 
 		private void InitializeComponent()
 		{
-			this.components = new System.ComponentModel.Container();
 			this.label1 = new System.Windows.Forms.Label();
 			this.lbAdapters = new System.Windows.Forms.ListBox();
 			this.chkAuto = new System.Windows.Forms.CheckBox();
@@ -53,7 +51,7 @@ namespace galrovo
 			this.butSet = new System.Windows.Forms.Button();
 			this.lblMsg = new System.Windows.Forms.Label();
 			this.chkReflections = new System.Windows.Forms.CheckBox();
-			this.timer1 = new System.Windows.Forms.Timer(this.components);
+			this.timer1 = new System.Windows.Forms.Timer();
 			this.SuspendLayout();
 			// 
 			// label1
@@ -203,18 +201,6 @@ namespace galrovo
 		{
 			e.Cancel = true;
 			Hide();
-		}
-
-		protected override void Dispose( bool disposing )
-		{
-			if( disposing )
-			{
-				if(components != null)
-				{
-					components.Dispose();
-				}
-			}
-			base.Dispose( disposing );
 		}
 	}
 }

@@ -14,7 +14,6 @@ namespace galrovo
 		private System.Windows.Forms.Label lblUp;
 		private System.Windows.Forms.Label lblMax;
 		private System.Windows.Forms.Timer timer1;
-		private System.ComponentModel.IContainer components;
 
 		/// <summary>
 		/// Target opacity. The timer moves Opacity toward it by 0.1 a tick, as FormMain does.
@@ -30,11 +29,10 @@ namespace galrovo
 
 		private void InitializeComponent()
 		{
-			this.components = new System.ComponentModel.Container();
 			this.lblDn = new System.Windows.Forms.Label();
 			this.lblUp = new System.Windows.Forms.Label();
 			this.lblMax = new System.Windows.Forms.Label();
-			this.timer1 = new System.Windows.Forms.Timer(this.components);
+			this.timer1 = new System.Windows.Forms.Timer();
 			this.SuspendLayout();
 			// 
 			// lblDn
@@ -100,18 +98,6 @@ namespace galrovo
 		{
 			e.Cancel = true;
 			Hide();
-		}
-
-		protected override void Dispose( bool disposing )
-		{
-			if( disposing )
-			{
-				if(components != null)
-				{
-					components.Dispose();
-				}
-			}
-			base.Dispose( disposing );
 		}
 	}
 }
