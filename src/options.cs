@@ -29,11 +29,8 @@ namespace galrovo
 		{
 			InitializeComponent();
 
-			if(FormMain.adapters != null)
-			{
-				lbAdapters.Items.AddRange(FormMain.adapters);
-				lbAdapters.SelectedItem = FormMain.adapter;
-			}
+			lbAdapters.Items.AddRange(FormMain.adapters);
+			lbAdapters.SelectedItem = FormMain.adapter;
 			chkAuto.Checked = FormMain.bAutoSpeed;
 			tbLineSpeed.Text = FormMain.lineSpeed.ToString();
 			chkReflections.Checked = FormMain.bReflections;
