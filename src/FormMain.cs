@@ -167,6 +167,9 @@ namespace galrovo
 		public FormMain()
 		{
 			InitializeComponent();
+			// timer2 is already running; with the handle in place SynchronizingObject hands every
+			// tick to the UI thread, so ticks never run on pool threads beside this constructor.
+			CreateHandle();
 
 			advMenu = new Utility.AdvMenu.AdvMenu();
 			getRegestry();
@@ -314,6 +317,7 @@ namespace galrovo
 		public void createImagelist()
 		{
 			Image imgSrc = Image.FromFile(imgPath + "toolbar_light.png");
+			Image imgBkg = Image.FromFile(imgPath + "toolbar_light_bkg.png");
 
 			imageListToolbar.ColorDepth = ColorDepth.Depth32Bit;
 
@@ -324,7 +328,7 @@ namespace galrovo
 				g.CompositingMode = CompositingMode.SourceOver;
 				g.CompositingQuality = CompositingQuality.HighSpeed;
 				g.Clear(System.Drawing.Color.FromArgb(110,110,130));
-				g.DrawImageUnscaled(Image.FromFile(imgPath + "toolbar_light_bkg.png"),0,0);
+				g.DrawImageUnscaled(imgBkg,0,0);
 				g.DrawImage(imgSrc,0,0,new Rectangle(i*25,0,25+i*25,20),GraphicsUnit.Pixel);
 				g.Flush();
 				imageListToolbar.Images[i] = img;
@@ -332,6 +336,8 @@ namespace galrovo
                 img.Dispose();
 
 			}
+			imgSrc.Dispose();
+			imgBkg.Dispose();
 		}
 
 		public void getRegestry()
@@ -443,6 +449,8 @@ namespace galrovo
 				rstrm = new StreamReader(myHttpWebResponse1.GetResponseStream(),Encoding.ASCII);
 				
 				string strSite = rstrm.ReadToEnd().ToString();
+				rstrm.Close();
+				myHttpWebResponse1.Close();
 
 				Console.WriteLine("compare: " + Convert.ToInt32(strSite) + " " + Convert.ToInt32(build));
 				Convert.ToInt32(strSite);
@@ -928,6 +936,8 @@ namespace galrovo
 			Icon newIcon = System.Drawing.Icon.FromHandle(Hicon);
 			notifyIcon1.Icon = newIcon;
 			DestroyIcon(Hicon);
+			g1.Dispose();
+			bmp.Dispose();
 
 		}
 
@@ -1001,6 +1011,10 @@ namespace galrovo
 				{
 					if(t==6)
 					{
+						if(img!=null)
+						{
+							img.Dispose();
+						}
 						img = (Image)imgB.Clone();
 
 						if(img!=null)
@@ -1034,6 +1048,8 @@ namespace galrovo
 							av =0;
 							ac =0;
 
+							p.Dispose();
+							ap.Dispose();
 							p = new Pen(brushDn,2);
 							ap = new Pen(brushDn,1);
 
@@ -1057,6 +1073,7 @@ namespace galrovo
 							ap.Dispose();
 
 							g.Flush();
+							g.Dispose();
 						}
 					}
 				}
@@ -1123,6 +1140,8 @@ namespace galrovo
 			e.DrawString(val,font,brush,point);
 
 			e.Flush();
+			aBrush.Dispose();
+			abrush.Dispose();
 		}
 
 		private System.Drawing.Imaging.ImageCodecInfo GetEncoder(string mimeType)
@@ -1171,7 +1190,7 @@ namespace galrovo
 					{
 						if(mp.X + SizeX > ffLoc.X - 6 && mp.X + SizeX < ffLoc.X + 6)
 						{
-							mp = new Point(ffLoc.X - ffSizeX,ffLoc.Y);
+							mp = new Point(ffLoc.X - SizeX,ffLoc.Y);
 							iDock = 2;
 						}
 

@@ -86,6 +86,8 @@ public class FormMainTests : IDisposable
 			Assert.Same(FormMain.adapters[0], FormMain.adapter);
 			Assert.NotNull(form.opt);
 			Assert.NotNull(form.stat);
+			// timer2 ticks on a pool thread; each tick must be handed to the widget's thread.
+			Assert.True(System.Threading.Tasks.Task.Run(() => form.InvokeRequired).Result);
 		}
 	}
 
@@ -153,6 +155,17 @@ public class FormMainTests : IDisposable
 		{
 			Call(form, "FormMain_Load", form, EventArgs.Empty);
 			Assert.Equal(new Point(0, 0), form.Location);
+		}
+		// Beside a sibling widget 300 wide, the widget's right edge docks to the sibling's left side.
+		using(FormMain form = Start(-1))
+		{
+			Set(form, "prcFF", new System.Diagnostics.Process[] { System.Diagnostics.Process.GetCurrentProcess() });
+			Set(form, "ffLoc", new Point(500, 300));
+			Set(form, "ffSizeX", 300);
+			Point mouse = Control.MousePosition;
+			Call(form, "FormMain_MouseDown", form, new MouseEventArgs(MouseButtons.Left, 1, mouse.X - (500 - form.Width + 3), mouse.Y - 302, 0));
+			Call(form, "FormMain_MouseMove", form, new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0));
+			Assert.Equal(new Point(500 - form.Width, 300), form.Location);
 		}
 	}
 
