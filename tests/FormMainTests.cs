@@ -87,7 +87,11 @@ public class FormMainTests : IDisposable
 			Assert.NotNull(form.opt);
 			Assert.NotNull(form.stat);
 			// timer2 ticks on a pool thread; each tick must be handed to the widget's thread.
-			Assert.True(System.Threading.Tasks.Task.Run(() => form.InvokeRequired).Result);
+			bool handedOn = false;
+			System.Threading.Thread timerThread = new System.Threading.Thread(() => handedOn = form.InvokeRequired);
+			timerThread.Start();
+			timerThread.Join();
+			Assert.True(handedOn);
 		}
 	}
 
