@@ -218,13 +218,11 @@ namespace galrovo
 			stat = new statistic();
 
 			SizeX = this.Width;
-			SizeY = this.Height;
 
 			// The sibling widget "ff05" saves its position under its own key. It is not measured,
-			// so it is taken to be as large as this widget.
+			// so it is taken to be as wide as this widget.
 			prcFF = Process.GetProcessesByName("ff05");
 			ffSizeX = SizeX;
-			ffSizeY = SizeY;
 			if(prcFF.Length>0)
 			{
 				try
