@@ -26,10 +26,6 @@ namespace galrovo
 		private System.Windows.Forms.ToolTip toolTip1;
 		private System.Windows.Forms.MenuItem menuItem3;
 		private System.Windows.Forms.MenuItem miOptions;
-		/// <summary>
-		/// The form starts almost invisible; the paint handler fades Opacity toward the target o,
-		/// so the widget fades in on its first repaints.
-		/// </summary>
 		private System.Windows.Forms.PictureBox pbStat;
 		private System.Windows.Forms.PictureBox pbOptions;
 
@@ -99,9 +95,10 @@ namespace galrovo
 		Random dnRnd = new Random();
 		/// <summary>
 		/// Target opacity. The paint handler moves Opacity toward it by 0.1 per repaint. Example:
-		/// 0.6 to 1 takes four repaints.
+		/// 0.6 to 1 takes four repaints. The form starts almost invisible (Opacity 0.01), so it fades in
+		/// on its first repaints.
 		/// </summary>
-		double o = 0;
+		double targetOpacity = 0;
 
 		string time = "";
 		Image imgI = null;
@@ -236,7 +233,7 @@ namespace galrovo
 
 			chkTitleDsp(true);
 			drawReg(bMore);
-			o = 1;
+			targetOpacity = 1;
 			TimerCounter.Start();
 			traceStartup();
 		}
@@ -416,7 +413,7 @@ namespace galrovo
 				{
 					expired = true;
 
-					o = 0;
+					targetOpacity = 0;
 					this.Hide();
 					seri.Show();
 				}
@@ -862,24 +859,24 @@ namespace galrovo
 
 		private void FormMain_Leave(object sender, System.EventArgs e)
 		{
-			o = 0.6f;
+			targetOpacity = 0.6f;
 		}
 
 		private void FormMain_Enter(object sender, System.EventArgs e)
 		{
-			o = 1;
+			targetOpacity = 1;
 		}
 
 		private void FormMain_Activated(object sender, System.EventArgs e)
 		{
-			o = 1;
+			targetOpacity = 1;
 		}
 
 		private void FormMain_Deactivate(object sender, System.EventArgs e)
 		{
 			if(Opacity>0.6)
 			{
-				o = 0.6f;
+				targetOpacity = 0.6f;
 			}
 		}
 
@@ -1099,24 +1096,24 @@ namespace galrovo
 
 			if(expired)
 			{
-				o = 0;
+				targetOpacity = 0;
 			}
 			
 			// Both values are rounded to one decimal place, so the 0.1 steps land exactly on the
 			// target and the fade stops.
-			if(o != Opacity)
+			if(targetOpacity != Opacity)
 			{
-				if(o < Opacity)
+				if(targetOpacity < Opacity)
 				{
 					Opacity-=0.1f;
 				}
-				else if(o > Opacity)
+				else if(targetOpacity > Opacity)
 				{
 					Opacity+=0.1f;
 				}
 				
 				Opacity = Math.Round(Opacity,1);
-				o = Math.Round(o,1);
+				targetOpacity = Math.Round(targetOpacity,1);
 
 			}
 		}
@@ -1243,12 +1240,12 @@ namespace galrovo
 					// Index 6 is the minimize/maximize item. Its two-digit prefix is kept,
 					// matching the other entries.
 					ContexMenuStrings[6] = "10maximize";
-					o = 0;
+					targetOpacity = 0;
 				}
 				else
 				{
 					ContexMenuStrings[6] = "11minimize";
-					o = 1;
+					targetOpacity = 1;
 				}
 			}
 		}
@@ -1318,7 +1315,7 @@ namespace galrovo
 				if(opt!=null)
 				{
 					opt.Opacity = 0;
-					opt.o = 1;
+					opt.targetOpacity = 1;
 					opt.Show();
 				}
 			}
@@ -1331,7 +1328,7 @@ namespace galrovo
 				if(stat!=null)
 				{
 					stat.Opacity = 0;
-					stat.o = 1;
+					stat.targetOpacity = 1;
 					stat.Show();
 				}
 			}
@@ -1535,12 +1532,12 @@ namespace galrovo
 				if(bMinimize==true)
 				{
 					ContexMenuStrings[6] = "10maximize";
-					o = 0;
+					targetOpacity = 0;
 				}
 				else
 				{
 					ContexMenuStrings[6] = "11minimize";
-					o = 1;
+					targetOpacity = 1;
 				}
 			}
 		}

@@ -23,7 +23,7 @@ namespace galrovo
 		/// <summary>
 		/// Target opacity. The timer moves Opacity toward it by 0.1 a tick, as FormMain does.
 		/// </summary>
-		public double o = 1;
+		public double targetOpacity = 1;
 
 		public options()
 		{
@@ -185,9 +185,9 @@ namespace galrovo
 
 		private void timer1_Tick(object sender, System.EventArgs e)
 		{
-			if(o != Opacity)
+			if(targetOpacity != Opacity)
 			{
-				Opacity = Math.Round(o < Opacity ? Opacity - 0.1 : Opacity + 0.1, 1);
+				Opacity = Math.Round(targetOpacity < Opacity ? Opacity - 0.1 : Opacity + 0.1, 1);
 			}
 		}
 

@@ -18,7 +18,7 @@ namespace galrovo
 		/// <summary>
 		/// Target opacity. The timer moves Opacity toward it by 0.1 a tick, as FormMain does.
 		/// </summary>
-		public double o = 1;
+		public double targetOpacity = 1;
 
 		public statistic()
 		{
@@ -85,9 +85,9 @@ namespace galrovo
 			lblUp.Text = string.Format("uploaded: {0:n} Mb",FormMain.valUpSum/1000);
 			lblMax.Text = string.Format("highest speed: {0:n} Kb/s",FormMain.autoLineSpeed);
 
-			if(o != Opacity)
+			if(targetOpacity != Opacity)
 			{
-				Opacity = Math.Round(o < Opacity ? Opacity - 0.1 : Opacity + 0.1, 1);
+				Opacity = Math.Round(targetOpacity < Opacity ? Opacity - 0.1 : Opacity + 0.1, 1);
 			}
 		}
 
