@@ -20,11 +20,11 @@ namespace galrovo
 		private System.Windows.Forms.Timer timer1;
 		private System.Timers.Timer timer2;
 		private System.Windows.Forms.ContextMenu contextMenu1;
-		private System.Windows.Forms.MenuItem menuItem1;
+		private System.Windows.Forms.MenuItem miClose;
 		private System.Windows.Forms.NotifyIcon notifyIcon1;
-		private System.Windows.Forms.MenuItem menuItem2;
+		private System.Windows.Forms.MenuItem miMinimize;
 		private System.Windows.Forms.ToolTip toolTip1;
-		private System.Windows.Forms.MenuItem menuItem3;
+		private System.Windows.Forms.MenuItem miMore;
 		private System.Windows.Forms.MenuItem miOptions;
 		private System.Windows.Forms.PictureBox pbStat;
 		private System.Windows.Forms.PictureBox pbOptions;
@@ -50,7 +50,7 @@ namespace galrovo
 		private System.Windows.Forms.MenuItem miBuy;
 		public System.Windows.Forms.ContextMenu origContex;
 		private System.Windows.Forms.MenuItem miAuth;
-		private System.Windows.Forms.MenuItem menuItem4;
+		private System.Windows.Forms.MenuItem miTitleDisplay;
 		private System.Windows.Forms.MenuItem miTitleBars;
 		private System.Windows.Forms.MenuItem miTitleArea;
 		private System.Windows.Forms.PictureBox pbClose;
@@ -487,15 +487,15 @@ namespace galrovo
             this.timer1 = new System.Windows.Forms.Timer(this.components);
             this.timer2 = new System.Timers.Timer();
             this.contextMenu1 = new System.Windows.Forms.ContextMenu();
-            this.menuItem4 = new System.Windows.Forms.MenuItem();
+            this.miTitleDisplay = new System.Windows.Forms.MenuItem();
             this.miTitleBars = new System.Windows.Forms.MenuItem();
             this.miTitleArea = new System.Windows.Forms.MenuItem();
             this.menuItem7 = new System.Windows.Forms.MenuItem();
             this.miOptions = new System.Windows.Forms.MenuItem();
             this.miStatistic = new System.Windows.Forms.MenuItem();
             this.menuItem5 = new System.Windows.Forms.MenuItem();
-            this.menuItem3 = new System.Windows.Forms.MenuItem();
-            this.menuItem2 = new System.Windows.Forms.MenuItem();
+            this.miMore = new System.Windows.Forms.MenuItem();
+            this.miMinimize = new System.Windows.Forms.MenuItem();
             this.menuItem6 = new System.Windows.Forms.MenuItem();
             this.miBuy = new System.Windows.Forms.MenuItem();
             this.miAuth = new System.Windows.Forms.MenuItem();
@@ -503,7 +503,7 @@ namespace galrovo
             this.miForum = new System.Windows.Forms.MenuItem();
             this.miWeb = new System.Windows.Forms.MenuItem();
             this.menuItem9 = new System.Windows.Forms.MenuItem();
-            this.menuItem1 = new System.Windows.Forms.MenuItem();
+            this.miClose = new System.Windows.Forms.MenuItem();
             this.notifyIcon1 = new System.Windows.Forms.NotifyIcon(this.components);
             this.toolTip1 = new System.Windows.Forms.ToolTip(this.components);
             this.pbStat = new System.Windows.Forms.PictureBox();
@@ -534,13 +534,13 @@ namespace galrovo
             // contextMenu1
             // 
             this.contextMenu1.MenuItems.AddRange(new System.Windows.Forms.MenuItem[] {
-            this.menuItem4,
+            this.miTitleDisplay,
             this.menuItem7,
             this.miOptions,
             this.miStatistic,
             this.menuItem5,
-            this.menuItem3,
-            this.menuItem2,
+            this.miMore,
+            this.miMinimize,
             this.menuItem6,
             this.miBuy,
             this.miAuth,
@@ -548,16 +548,16 @@ namespace galrovo
             this.miForum,
             this.miWeb,
             this.menuItem9,
-            this.menuItem1});
+            this.miClose});
             this.contextMenu1.Popup += new System.EventHandler(this.contextMenu1_Popup);
             // 
-            // menuItem4
+            // miTitleDisplay
             // 
-            this.menuItem4.Index = 0;
-            this.menuItem4.MenuItems.AddRange(new System.Windows.Forms.MenuItem[] {
+            this.miTitleDisplay.Index = 0;
+            this.miTitleDisplay.MenuItems.AddRange(new System.Windows.Forms.MenuItem[] {
             this.miTitleBars,
             this.miTitleArea});
-            this.menuItem4.Text = "03title display";
+            this.miTitleDisplay.Text = "03title display";
             // 
             // miTitleBars
             // 
@@ -593,17 +593,17 @@ namespace galrovo
             this.menuItem5.Index = 4;
             this.menuItem5.Text = "-";
             // 
-            // menuItem3
+            // miMore
             // 
-            this.menuItem3.Index = 5;
-            this.menuItem3.Text = "13more";
-            this.menuItem3.Click += new System.EventHandler(this.menuItem3_Click);
+            this.miMore.Index = 5;
+            this.miMore.Text = "13more";
+            this.miMore.Click += new System.EventHandler(this.miMore_Click);
             // 
-            // menuItem2
+            // miMinimize
             // 
-            this.menuItem2.Index = 6;
-            this.menuItem2.Text = "11minimize";
-            this.menuItem2.Click += new System.EventHandler(this.menuItem2_Click);
+            this.miMinimize.Index = 6;
+            this.miMinimize.Text = "11minimize";
+            this.miMinimize.Click += new System.EventHandler(this.miMinimize_Click);
             // 
             // menuItem6
             // 
@@ -633,7 +633,7 @@ namespace galrovo
             // 
             this.miForum.Index = 11;
             this.miForum.Text = "00forum (report bugs, post ideas, ...)";
-            this.miForum.Click += new System.EventHandler(this.menuItem10_Click);
+            this.miForum.Click += new System.EventHandler(this.miForum_Click);
             // 
             // miWeb
             // 
@@ -645,11 +645,11 @@ namespace galrovo
             this.menuItem9.Index = 13;
             this.menuItem9.Text = "-";
             // 
-            // menuItem1
+            // miClose
             // 
-            this.menuItem1.Index = 14;
-            this.menuItem1.Text = "02close";
-            this.menuItem1.Click += new System.EventHandler(this.menuItem1_Click);
+            this.miClose.Index = 14;
+            this.miClose.Text = "02close";
+            this.miClose.Click += new System.EventHandler(this.miClose_Click);
             // 
             // notifyIcon1
             // 
@@ -1217,12 +1217,12 @@ namespace galrovo
 		{
 		}
 
-		private void menuItem1_Click(object sender, System.EventArgs e)
+		private void miClose_Click(object sender, System.EventArgs e)
 		{
 			Close();
 		}
 
-		private void menuItem2_Click(object sender, System.EventArgs e)
+		private void miMinimize_Click(object sender, System.EventArgs e)
 		{
 			if(!expired)
 			{
@@ -1250,7 +1250,7 @@ namespace galrovo
 			}
 		}
 
-		private void menuItem3_Click(object sender, System.EventArgs e)
+		private void miMore_Click(object sender, System.EventArgs e)
 		{
 
 			if(bMore)
@@ -1371,16 +1371,16 @@ namespace galrovo
 					miStatistic_Click(obj,e);
 					break;
 				case "less":
-					menuItem3_Click(obj,e);
+					miMore_Click(obj,e);
 					break;
 				case "more":
-					menuItem3_Click(obj,e);
+					miMore_Click(obj,e);
 					break;
 				case "minimize":
-					menuItem2_Click(obj,e);
+					miMinimize_Click(obj,e);
 					break;
 				case "maximize":
-					menuItem2_Click(obj,e);
+					miMinimize_Click(obj,e);
 					break;
 				case "buy":
 					miBuy_Click(obj,e);
@@ -1554,7 +1554,7 @@ namespace galrovo
 			createMenu();
 		}
 
-		private void menuItem10_Click(object sender, System.EventArgs e)
+		private void miForum_Click(object sender, System.EventArgs e)
 		{
 		}
 
