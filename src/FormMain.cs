@@ -115,8 +115,8 @@ namespace galrovo
 		public static double valDnSum;
 		public string sValUp;
 		public string sValDn;
-		ArrayList ar = null;
-		ArrayList ar1 = null;
+		ArrayList historyDn = null;
+		ArrayList historyUp = null;
 		int t;
 
 		// brush
@@ -202,8 +202,8 @@ namespace galrovo
 			// font
 			font = new Font("Tahoma",7);
 
-			ar = new ArrayList();
-			ar1 = new ArrayList();
+			historyDn = new ArrayList();
+			historyUp = new ArrayList();
 
 			// network
 			monitor = new Echevil.NetworkMonitor();
@@ -982,21 +982,21 @@ namespace galrovo
 			}
 			if(t==4)
 			{
-				ar.Add(valDn);
+				historyDn.Add(valDn);
 				// The history keeps 67 samples. At 2 pixels per column that is 134 pixels, which
 				// fits the 135-pixel graph.
-				if(ar.Count>67)
+				if(historyDn.Count>67)
 				{
-					ar.RemoveAt(0);
+					historyDn.RemoveAt(0);
 				}
 			}
 
 			if(t==5)
 			{
-				ar1.Add(valUp);
-				if(ar1.Count>67)
+				historyUp.Add(valUp);
+				if(historyUp.Count>67)
 				{
-					ar1.RemoveAt(0);
+					historyUp.RemoveAt(0);
 				}
 			}
 
@@ -1022,14 +1022,14 @@ namespace galrovo
 							Pen p = new Pen(brushUp,2);
 							Pen ap = new Pen(brushUp,1);
 
-							for(int i=0;i<ar.Count;i++)
+							for(int i=0;i<historyDn.Count;i++)
 							{
 								try
 								{
 									// Columns rise from the baseline at y=20, one pixel for every
 									// 8 units of bar length.
-									g.DrawLine(p,i*2,20,i*2,20-Convert.ToInt32(ar[i])/8);
-									av+=20-Convert.ToInt32(ar[i])/8;
+									g.DrawLine(p,i*2,20,i*2,20-Convert.ToInt32(historyDn[i])/8);
+									av+=20-Convert.ToInt32(historyDn[i])/8;
 									ac++;
 								}
 								catch
@@ -1048,12 +1048,12 @@ namespace galrovo
 							p = new Pen(brushDn,2);
 							ap = new Pen(brushDn,1);
 
-							for(int i=0; i<ar1.Count; i++)
+							for(int i=0; i<historyUp.Count; i++)
 							{
 								try
 								{
-									g.DrawLine(p,i*2,20,i*2,20-Convert.ToInt32(ar1[i])/8);
-									av+=20-Convert.ToInt32(ar1[i])/8;
+									g.DrawLine(p,i*2,20,i*2,20-Convert.ToInt32(historyUp[i])/8);
+									av+=20-Convert.ToInt32(historyUp[i])/8;
 									ac++;
 								}
 								catch
