@@ -117,7 +117,7 @@ namespace galrovo
 		public string sValDn;
 		ArrayList historyDn = null;
 		ArrayList historyUp = null;
-		int t;
+		int paintPhase;
 
 		// brush
 		SolidBrush brush;
@@ -973,14 +973,14 @@ namespace galrovo
 
 			// add values
 
-			t++;
-			// t cycles through 4 to 9, so the download sample, the upload sample and the graph
-			// redraw each happen once every six repaints, on different repaints.
-			if(t==10)
+			paintPhase++;
+			// paintPhase cycles through 4 to 9, so the download sample, the upload sample and the
+			// graph redraw each happen once every six repaints, on different repaints.
+			if(paintPhase==10)
 			{
-				t=4;
+				paintPhase=4;
 			}
-			if(t==4)
+			if(paintPhase==4)
 			{
 				historyDn.Add(valDn);
 				// The history keeps 67 samples. At 2 pixels per column that is 134 pixels, which
@@ -991,7 +991,7 @@ namespace galrovo
 				}
 			}
 
-			if(t==5)
+			if(paintPhase==5)
 			{
 				historyUp.Add(valUp);
 				if(historyUp.Count>67)
@@ -1004,7 +1004,7 @@ namespace galrovo
 			{
 				if(imgB!=null)
 				{
-					if(t==6)
+					if(paintPhase==6)
 					{
 						if(img!=null)
 						{
