@@ -120,10 +120,10 @@ namespace galrovo
 		int paintPhase;
 
 		// brush
-		SolidBrush brush;
-		SolidBrush brush1;
-		SolidBrush brushUp;
-		SolidBrush brushDn;
+		SolidBrush brushTextDn;
+		SolidBrush brushTextUp;
+		SolidBrush brushGraphDn;
+		SolidBrush brushGraphUp;
 		SolidBrush brushR;
 		TextureBrush brushDnUp = null;
 		TextureBrush brushDnUp_bot = null;
@@ -190,10 +190,10 @@ namespace galrovo
 			imgReflect = Image.FromFile(imgPath + "reflect.png");
 
 			// brush
-			brush = new SolidBrush(Color.FromArgb(100,180,255));
-			brush1 = new SolidBrush(Color.FromArgb(255,160,80));
-			brushUp = new SolidBrush(Color.FromArgb(100,180,255));
-			brushDn = new SolidBrush(Color.FromArgb(255,160,80));
+			brushTextDn = new SolidBrush(Color.FromArgb(100,180,255));
+			brushTextUp = new SolidBrush(Color.FromArgb(255,160,80));
+			brushGraphDn = new SolidBrush(Color.FromArgb(100,180,255));
+			brushGraphUp = new SolidBrush(Color.FromArgb(255,160,80));
 			brushR = new SolidBrush(Color.FromArgb(255,80,80));
 			brushDnUp = new TextureBrush(Image.FromFile(imgPath + "bar.png"));
 			brushDnUp_bot = new TextureBrush(Image.FromFile(imgPath + "bar_bot.png"));
@@ -959,8 +959,8 @@ namespace galrovo
 				e.Graphics.FillRectangle(brushDnUp_bot,11,95,valUp,8);
 			}
 
-			drawTextOut(e.Graphics,sValDn,font,brush,new Point(160,2));
-			drawTextOut(e.Graphics,sValUp,font,brush1,new Point(160,12));
+			drawTextOut(e.Graphics,sValDn,font,brushTextDn,new Point(160,2));
+			drawTextOut(e.Graphics,sValUp,font,brushTextUp,new Point(160,12));
 			if(!activated)
 			{
 				drawTextOut(e.Graphics,expires.ToString(),font,brushR,new Point(175,56));
@@ -968,8 +968,8 @@ namespace galrovo
 			}
 			e.Graphics.Flush();
 
-			drawTextOut(e.Graphics,string.Format("downloaded: {0:n} Mb",valDnSum/1000),font,brush,new Point(10,57));
-			drawTextOut(e.Graphics,string.Format("uploaded:      {0:n} Mb",valUpSum/1000),font,brush1,new Point(10,70));
+			drawTextOut(e.Graphics,string.Format("downloaded: {0:n} Mb",valDnSum/1000),font,brushTextDn,new Point(10,57));
+			drawTextOut(e.Graphics,string.Format("uploaded:      {0:n} Mb",valUpSum/1000),font,brushTextUp,new Point(10,70));
 
 			// add values
 
@@ -1019,8 +1019,8 @@ namespace galrovo
 							int av =0;
 							int ac =0;
 
-							Pen p = new Pen(brushUp,2);
-							Pen ap = new Pen(brushUp,1);
+							Pen p = new Pen(brushGraphDn,2);
+							Pen ap = new Pen(brushGraphDn,1);
 
 							for(int i=0;i<historyDn.Count;i++)
 							{
@@ -1045,8 +1045,8 @@ namespace galrovo
 
 							p.Dispose();
 							ap.Dispose();
-							p = new Pen(brushDn,2);
-							ap = new Pen(brushDn,1);
+							p = new Pen(brushGraphUp,2);
+							ap = new Pen(brushGraphUp,1);
 
 							for(int i=0; i<historyUp.Count; i++)
 							{
