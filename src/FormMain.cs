@@ -443,13 +443,11 @@ namespace galrovo
 
 				rstrm = new StreamReader(myHttpWebResponse1.GetResponseStream(),Encoding.ASCII);
 				
-				string strSite = rstrm.ReadToEnd().ToString();
+				string strSite = rstrm.ReadToEnd();
 				rstrm.Close();
 				myHttpWebResponse1.Close();
 
 				Console.WriteLine("compare: " + Convert.ToInt32(strSite) + " " + Convert.ToInt32(build));
-				Convert.ToInt32(strSite);
-				Convert.ToInt32(build);
 				Console.WriteLine(strSite);
 			}
 			catch
@@ -837,14 +835,14 @@ namespace galrovo
 
 					// Bar length in pixels is 150 times the fraction of the line speed. Example:
 					// 500 of 1000 gives 75.
-					valDn = Convert.ToInt32(dnVal/Convert.ToDouble(autoLineSpeed)*100*1.5);
-					valUp = Convert.ToInt32(upVal/Convert.ToDouble(autoLineSpeed)*100*1.5);
+					valDn = Convert.ToInt32(dnVal/autoLineSpeed*100*1.5);
+					valUp = Convert.ToInt32(upVal/autoLineSpeed*100*1.5);
 			
 				}
 				else
 				{
-					valDn = Convert.ToInt32(dnVal/Convert.ToDouble(lineSpeed)*100*1.5);
-					valUp = Convert.ToInt32(upVal/Convert.ToDouble(lineSpeed)*100*1.5);
+					valDn = Convert.ToInt32(dnVal/lineSpeed*100*1.5);
+					valUp = Convert.ToInt32(upVal/lineSpeed*100*1.5);
 				}
 
 
@@ -963,7 +961,7 @@ namespace galrovo
 			drawTextOut(e.Graphics,sValUp,font,brushTextUp,new Point(160,12));
 			if(!activated)
 			{
-				drawTextOut(e.Graphics,expires.ToString(),font,brushR,new Point(175,56));
+				drawTextOut(e.Graphics,expires,font,brushR,new Point(175,56));
 
 			}
 			e.Graphics.Flush();
@@ -1125,9 +1123,8 @@ namespace galrovo
 		public void drawTextOut(Graphics e,string val,Font font,Brush brush,Point point)
 		{
 			SolidBrush aBrush = new SolidBrush(Color.FromArgb(0,0,0));
-			SolidBrush abrush = new SolidBrush(Color.FromArgb(0,0,0));
 
-			e.DrawString(val,font,abrush,new Point(point.X-1,point.Y-1));
+			e.DrawString(val,font,aBrush,new Point(point.X-1,point.Y-1));
 			e.DrawString(val,font,aBrush,new Point(point.X+1,point.Y+1));
 			e.DrawString(val,font,aBrush,new Point(point.X-1,point.Y+1));
 			e.DrawString(val,font,aBrush,new Point(point.X+1,point.Y-1));
@@ -1136,7 +1133,6 @@ namespace galrovo
 
 			e.Flush();
 			aBrush.Dispose();
-			abrush.Dispose();
 		}
 
 		private System.Drawing.Imaging.ImageCodecInfo GetEncoder(string mimeType)
