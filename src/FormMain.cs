@@ -1261,14 +1261,14 @@ namespace galrovo
 			drawReg(bMore);
 		}
 
-		private void drawReg(bool m)
+		private void drawReg(bool more)
 		{
 			try
 			{
 				// Sets the window shape. The two arcs round the ends of the title strip, and
 				// "more" adds the 202x82 body below it.
 				GraphicsPath p = new GraphicsPath();
-				if(m)
+				if(more)
 				{
 					ContexMenuStrings[5] = "12less";
 					p.AddArc(-1,-1,26,26,-90,-180);
