@@ -95,8 +95,8 @@ namespace galrovo
 		Random dnRnd = new Random();
 		/// <summary>
 		/// Target opacity. The paint handler moves Opacity toward it by 0.1 per repaint. Example:
-		/// 0.6 to 1 takes four repaints. The form starts almost invisible (Opacity 0.01), so it fades in
-		/// on its first repaints.
+		/// 0.6 to 1 takes four repaints. The form starts almost invisible (Opacity 0.01), so it
+		/// fades in on its first repaints.
 		/// </summary>
 		double targetOpacity = 0;
 
